@@ -2,7 +2,11 @@ namespace Substantive.Algorithms.Text;
 
 /// <summary>
 /// Defines the strength levels for password security.
+/// Strength levels, from weakest to strongest.
 /// </summary>
+/// <remarks>
+/// Declared order gives values 0 to 4, so numeric comparisons follow strength order.
+/// </remarks>
 public enum StrengthLevel
 {
     /// <summary>
