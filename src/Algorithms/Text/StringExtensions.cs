@@ -331,10 +331,10 @@ public static class StringExtensions
             // Only the key is escaped. Braces next to a non-number are read as literal text by the
             // regex, so "{{name}}" matches those exact characters.
             string pattern = @"{{" + Regex.Escape(kvp.Key) + @"}}";
-            // The value is used as a regex replacement string, so "$1" or "$$" inside a value is
-            // interpreted rather than copied as is. Replacements run one after another, so a value
-            // containing "{{otherKey}}" can be replaced by a later entry.
-            template = Regex.Replace(template, pattern, kvp.Value);
+            // The value is returned by an evaluator, so "$1" or "$$" inside a value is copied as is.
+            // Replacements run one after another, so a value containing "{{otherKey}}" can be
+            // replaced by a later entry.
+            template = Regex.Replace(template, pattern, _ => kvp.Value);
         }
 
         return template;

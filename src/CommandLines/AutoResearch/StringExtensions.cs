@@ -23,10 +23,10 @@ namespace Substantive.CommandLines.AutoResearch
         private static partial Regex LFLineEnding();
 
         /// <summary>
-        /// Matches a CRLF only when no other CR or LF touches it on either side. In "\r\n\r\n" the
-        /// first pair is followed by CR and so is not matched.
+        /// Matches every CRLF pair, also where pairs follow one another, so "\r\n\r\n" gives two
+        /// matches.
         /// </summary>
-        [GeneratedRegex(@"(?<!\n|\r)\r\n(?!\n|\r)", RegexOptions.Multiline, 100)]
+        [GeneratedRegex(@"\r\n", RegexOptions.Multiline, 100)]
         private static partial Regex CRLFLineEnding();
 
         /// <summary>

@@ -77,7 +77,7 @@ public static partial class WebContentUtils
     /// The regex pattern matches social media style hashtags that start with # and followed by letters,
     /// numbers, or underscore, but rejects strings that are purely numeric (containing only numbers).
     /// </remarks>
-    [GeneratedRegex(@"(?<=^|\s|#)#(?!\d+$)(\w+)",
+    [GeneratedRegex(@"(?<=^|\s|#)#(?!\d+\b)(\w+)",
         RegexOptions.Multiline | RegexOptions.ExplicitCapture, 100)]
     public static partial Regex SocialMediaHashtagRegex();
 
