@@ -14,12 +14,17 @@ public class LineTests
     }
 
     [Fact]
-    public void ConsecutiveCrlfPairsAreAllNormalized()
+    public void ConsecutiveAndMixedEndingsAreAllNormalized()
     {
         Assert.Equal("a\n\nb", "a\r\n\r\nb".NormalizeLineEndings(LineEnding.LF));
         Assert.Equal("a\r\rb\r\rc", "a\n\nb\r\n\r\nc".NormalizeLineEndings(LineEnding.CR));
         string nl = Environment.NewLine;
         Assert.Equal($"a{nl}{nl}b", "a\r\n\r\nb".NormalizeLineEndings(LineEnding.Auto));
+        Assert.Equal("a\n\nb", "a\r\r\nb".NormalizeLineEndings(LineEnding.LF));
+        Assert.Equal("a\r\rb", "a\r\n\nb".NormalizeLineEndings(LineEnding.CR));
+        Assert.Equal("a\r\n\r\nb\r\n\r\nc", "a\r\n\nb\r\r\nc".NormalizeLineEndings(LineEnding.CRLF));
+        // An LF-CR pair is left alone.
+        Assert.Equal("a\n\rb", "a\n\rb".NormalizeLineEndings(LineEnding.LF));
     }
 
     [Theory]

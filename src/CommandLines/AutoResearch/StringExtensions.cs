@@ -12,14 +12,14 @@ namespace Substantive.CommandLines.AutoResearch
         /// CRLF pair nor the CR in an LF-CR pair is touched. Each regex has a 100 ms match timeout
         /// and throws RegexMatchTimeoutException if it runs over.
         /// </summary>
-        [GeneratedRegex(@"(?<!\n|\r\n)\r(?!\n|\r\n)", RegexOptions.Multiline, 100)]
+        [GeneratedRegex(@"(?<!\n)\r(?!\n)", RegexOptions.Multiline, 100)]
         private static partial Regex CRLineEnding();
 
         /// <summary>
         /// Matches a lone LF: one with no CR directly before or after it, so CRLF and LF-CR pairs
         /// are left alone.
         /// </summary>
-        [GeneratedRegex(@"(?<!\r|\r\n)\n(?!\r|\r\n)", RegexOptions.Multiline, 100)]
+        [GeneratedRegex(@"(?<!\r)\n(?!\r)", RegexOptions.Multiline, 100)]
         private static partial Regex LFLineEnding();
 
         /// <summary>
@@ -79,24 +79,26 @@ namespace Substantive.CommandLines.AutoResearch
                     source = CRLineEnding().Replace(source, LineEnding.CRLF.GetLineEndingCharacter());
                     source = LFLineEnding().Replace(source, LineEnding.CRLF.GetLineEndingCharacter());
                     break;
-                // CRLF pairs are collapsed to LF before the lone-CR pass. The CR regex would not
-                // match a CR that is followed by LF anyway, so each pair becomes one LF, not two.
+                // Lone CRs become LF before CRLF pairs are collapsed. The other way round, the LF
+                // that a pair collapses to would join a CR before it into a new pair, which the
+                // lone-CR pass skips. "a\r\r\nb" becomes "a\n\nb"; each pair becomes one LF.
                 case LineEnding.LF:
-                    source = CRLFLineEnding().Replace(source, LineEnding.LF.GetLineEndingCharacter());
                     source = CRLineEnding().Replace(source, LineEnding.LF.GetLineEndingCharacter());
+                    source = CRLFLineEnding().Replace(source, LineEnding.LF.GetLineEndingCharacter());
                     break;
+                // Likewise lone LFs become CR first: "a\r\n\nb" becomes "a\r\rb".
                 case LineEnding.CR:
-                    source = CRLFLineEnding().Replace(source, LineEnding.CR.GetLineEndingCharacter());
                     source = LFLineEnding().Replace(source, LineEnding.CR.GetLineEndingCharacter());
+                    source = CRLFLineEnding().Replace(source, LineEnding.CR.GetLineEndingCharacter());
                     break;
-                // All three passes run because the target is only known at run time. When NewLine
-                // is LF, the LF pass rewrites LF to LF and changes nothing. When it is CRLF, the
-                // LF pass skips the LFs that the earlier passes produced, since each one now
-                // follows a CR.
+                // All three passes run because the target is only known at run time, the lone-CR
+                // pass first as for LF. When NewLine is LF, the LF pass rewrites LF to LF and
+                // changes nothing. When it is CRLF, the LF pass skips the LFs that the earlier
+                // passes produced, since each one now follows a CR.
                 case LineEnding.Auto:
                 default:
-                    source = CRLFLineEnding().Replace(source, System.Environment.NewLine);
                     source = CRLineEnding().Replace(source, System.Environment.NewLine);
+                    source = CRLFLineEnding().Replace(source, System.Environment.NewLine);
                     source = LFLineEnding().Replace(source, System.Environment.NewLine);
                     break;
             }
