@@ -24,6 +24,7 @@ public class MarkdownTests
     {
         Assert.Equal("b *i*", MarkdownUtils.RemoveMarkdownFormats("**b** *i*", MarkdownTextFormat.Bold));
         Assert.Equal("b _i_", MarkdownUtils.RemoveMarkdownFormats("__b__ _i_", MarkdownTextFormat.Bold));
+        Assert.Equal("b i ~~s~~", MarkdownUtils.RemoveMarkdownFormats("**b** *i* ~~s~~", MarkdownTextFormat.Bold | MarkdownTextFormat.Italic));
     }
 
     [Theory]

@@ -60,6 +60,8 @@ public class RegexTests
     {
         Assert.Equal(["a", "bb"], "x[a]y[bb]z".ExtractSurroundedMatches("[", "]", escapePattern: true));
         Assert.Equal("x[Q]y[Q]z", "x[a]y[bb]z".ReplaceSurroundedMatches("[", "]", "Q", escapePattern: true));
+        Assert.Equal(["a", "b"], "x[a]y(b)z".ExtractSurroundedMatches(@"(\[|\()", @"[\])]"));
+        Assert.Equal("x[Q]y(Q)z", "x[a]y(b)z".ReplaceSurroundedMatches(@"(\[|\()", @"[\])]", "Q"));
         Assert.Equal("x1y1z", "xay bbz".ReplaceMatches(@"a| b+", "1"));
         Assert.Equal("x#y#z", "x1y22z".ReplaceMatches(Digits, "#"));
     }

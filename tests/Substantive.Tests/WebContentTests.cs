@@ -64,6 +64,7 @@ public class WebContentTests
     public void HtmlIsStrippedOrEncoded()
     {
         Assert.Equal("Hi there", "<p>Hi <b>there</b></p>".RemoveHtmlTags());
+        Assert.Equal("Hi!", "<p class=\"a\"\n id=\"b\">Hi</p><!-- a\nb -->!".RemoveHtmlTags());
         Assert.Equal("&lt;script&gt;alert(&#39;x&#39;)&lt;/script&gt; &amp;", "<script>alert('x')</script> &".SanitizeHtml());
         Assert.Null(((string?)null).RemoveHtmlTags());
         Assert.Equal("", "".SanitizeHtml());

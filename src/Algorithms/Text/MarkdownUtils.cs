@@ -205,6 +205,18 @@ public static partial class MarkdownUtils
         {
           break;
         }
+      default:
+        {
+          // A combination of flags is removed one defined format at a time, in the enum's order.
+          foreach (MarkdownTextFormat format in Enum.GetValues<MarkdownTextFormat>())
+          {
+            if (markdownFormats.HasFlag(format))
+            {
+              markdownText = RemoveMarkdownFormats(markdownText, format);
+            }
+          }
+          break;
+        }
     }
 
     return markdownText;

@@ -120,12 +120,12 @@ public class PasswordGenerator
     /// <returns>A random character.</returns>
     private static char GetRandomCharFromString(string chars, RandomNumberGenerator rng)
     {
-        // Four random bytes are read as an Int32 and reduced modulo the set size.
+        // Four random bytes are read as a UInt32 and reduced modulo the set size.
         byte[] bytes = new byte[4];
         rng.GetBytes(bytes);
-        // For int.MinValue, Math.Abs throws OverflowException. The modulo also gives a small bias
-        // toward lower indexes when the set size does not divide 2^31 evenly.
-        int index = Math.Abs(BitConverter.ToInt32(bytes, 0)) % chars.Length;
+        // The modulo gives a small bias toward lower indexes when the set size does not divide
+        // 2^32 evenly.
+        int index = (int)(BitConverter.ToUInt32(bytes, 0) % (uint)chars.Length);
         return chars[index];
     }
 
@@ -144,9 +144,8 @@ public class PasswordGenerator
         {
             byte[] bytes = new byte[4];
             rng.GetBytes(bytes);
-            // Same Int32 to index reduction as GetRandomCharFromString, with the same Math.Abs
-            // edge case.
-            int j = Math.Abs(BitConverter.ToInt32(bytes, 0)) % (i + 1);
+            // Same UInt32 to index reduction as GetRandomCharFromString.
+            int j = (int)(BitConverter.ToUInt32(bytes, 0) % (uint)(i + 1));
             
             char temp = chars[i];
             chars[i] = chars[j];

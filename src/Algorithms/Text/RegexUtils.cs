@@ -268,7 +268,7 @@ public static partial class RegexUtils
       endRegexPattern = Regex.Escape(endRegexPattern);
     }
 
-    string matchPattern = greedyMatch ? @"(.*)" : @"(.*?)";
+    string matchPattern = greedyMatch ? @"(?<content>.*)" : @"(?<content>.*?)";
     string compositePattern = startRegexPattern + matchPattern + endRegexPattern;
     MatchCollection matchList = Regex.Matches(source, compositePattern, regexOptions, DefaultRegexTimeout);
     List<string> valueMatchList = [];
@@ -276,7 +276,7 @@ public static partial class RegexUtils
     {
       if (match.Groups.Count > 1)
       {
-        valueMatchList.Add(match.Groups[1].Value);
+        valueMatchList.Add(match.Groups["content"].Value);
       }
     }
 
@@ -312,11 +312,11 @@ public static partial class RegexUtils
     }
 
     string matchPattern = greedyMatch ? @"(.*)" : @"(.*?)";
-    string compositePattern = $"({startRegexPattern}){matchPattern}({endRegexPattern})";
+    string compositePattern = $"(?<start>{startRegexPattern}){matchPattern}(?<end>{endRegexPattern})";
     string replacedMatchInSource =
       Regex.Replace(source,
                     compositePattern,
-                    (Match match) => match.Groups[1].Value + replacement + match.Groups[3].Value,
+                    (Match match) => match.Groups["start"].Value + replacement + match.Groups["end"].Value,
                     regexOptions,
                     DefaultRegexTimeout);
 
@@ -375,7 +375,7 @@ public static partial class RegexUtils
       }
     }
 
-    return builder.ToString().TrimEnd();
+    return builder.Length == 0 ? string.Empty : builder.ToString(0, builder.Length - newLineEnding.GetLineEndingCharacter().Length);
   }
 
   /// <summary>
@@ -408,7 +408,7 @@ public static partial class RegexUtils
       }
     }
 
-    return builder.ToString().TrimEnd();
+    return builder.Length == 0 ? string.Empty : builder.ToString(0, builder.Length - newLineEnding.GetLineEndingCharacter().Length);
   }
 
   /// <summary>
@@ -449,7 +449,7 @@ public static partial class RegexUtils
       }
     }
 
-    return builder.ToString().TrimEnd();
+    return builder.Length == 0 ? string.Empty : builder.ToString(0, builder.Length - newLineEnding.GetLineEndingCharacter().Length);
   }
 
   /// <summary>
@@ -482,6 +482,6 @@ public static partial class RegexUtils
       }
     }
 
-    return builder.ToString().TrimEnd();
+    return builder.Length == 0 ? string.Empty : builder.ToString(0, builder.Length - newLineEnding.GetLineEndingCharacter().Length);
   }
 }

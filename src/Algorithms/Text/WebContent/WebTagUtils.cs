@@ -34,7 +34,7 @@ public static partial class WebTagUtils
     /// GeneratedRegex pattern for optimal performance.
     /// The regex pattern matches HTML tags and comments for removal.
     /// </remarks>
-    [GeneratedRegex(@"<.*?>", RegexOptions.Compiled | RegexOptions.IgnoreCase, 100)]
+    [GeneratedRegex(@"<.*?>", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.Singleline, 100)]
     public static partial Regex HtmlTagRegex();
 
     /// <summary>
