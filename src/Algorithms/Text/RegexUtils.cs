@@ -364,12 +364,12 @@ public static partial class RegexUtils
       regexPattern = Regex.Escape(regexPattern);
     }
 
-    var macthPattern = new Regex(regexPattern, regexOptions, DefaultRegexTimeout);
+    var matchRegex = new Regex(regexPattern, regexOptions, DefaultRegexTimeout);
     var builder = new StringBuilder();
 
     foreach (string line in lines)
     {
-      if (!macthPattern.IsMatch(line))
+      if (!matchRegex.IsMatch(line))
       {
         builder.Append($"{line}{newLineEnding.GetLineEndingCharacter()}");
       }
@@ -434,12 +434,12 @@ public static partial class RegexUtils
       regexPattern = Regex.Escape(regexPattern);
     }
 
-    var macthPattern = new Regex(regexPattern, regexOptions, DefaultRegexTimeout);
+    var matchRegex = new Regex(regexPattern, regexOptions, DefaultRegexTimeout);
     var builder = new StringBuilder();
 
     foreach (string line in lines)
     {
-      if (!macthPattern.IsMatch(line))
+      if (!matchRegex.IsMatch(line))
       {
         builder.Append($"{line}{newLineEnding.GetLineEndingCharacter()}");
       }
