@@ -40,7 +40,7 @@ public static class StringExtensions
                 pattern,
                 match => prefix + match.Value + suffix,
                 RegexOptions.IgnoreCase | RegexOptions.CultureInvariant,
-                TimeSpan.FromMilliseconds(100));
+                RegexUtils.DefaultRegexTimeout);
         }
         else if (comparisonType == StringComparison.CurrentCultureIgnoreCase || 
                  comparisonType == StringComparison.OrdinalIgnoreCase)
@@ -56,7 +56,7 @@ public static class StringExtensions
                 pattern,
                 match => prefix + match.Value + suffix,
                 RegexOptions.IgnoreCase,
-                TimeSpan.FromMilliseconds(100));
+                RegexUtils.DefaultRegexTimeout);
         }
         else
         {
@@ -93,7 +93,7 @@ public static class StringExtensions
                 pattern,
                 match => prefix + match.Value,
                 RegexOptions.IgnoreCase | RegexOptions.CultureInvariant,
-                TimeSpan.FromMilliseconds(100));
+                RegexUtils.DefaultRegexTimeout);
         }
         else if (comparisonType == StringComparison.CurrentCultureIgnoreCase || 
                  comparisonType == StringComparison.OrdinalIgnoreCase)
@@ -105,7 +105,7 @@ public static class StringExtensions
                 pattern,
                 match => prefix + match.Value,
                 RegexOptions.IgnoreCase,
-                TimeSpan.FromMilliseconds(100));
+                RegexUtils.DefaultRegexTimeout);
         }
         else
         {
@@ -142,7 +142,7 @@ public static class StringExtensions
                 pattern,
                 match => match.Value + suffix,
                 RegexOptions.IgnoreCase | RegexOptions.CultureInvariant,
-                TimeSpan.FromMilliseconds(100));
+                RegexUtils.DefaultRegexTimeout);
         }
         else if (comparisonType == StringComparison.CurrentCultureIgnoreCase || 
                  comparisonType == StringComparison.OrdinalIgnoreCase)
@@ -154,7 +154,7 @@ public static class StringExtensions
                 pattern,
                 match => match.Value + suffix,
                 RegexOptions.IgnoreCase,
-                TimeSpan.FromMilliseconds(100));
+                RegexUtils.DefaultRegexTimeout);
         }
         else
         {
