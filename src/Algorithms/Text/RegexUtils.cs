@@ -132,11 +132,9 @@ public static partial class RegexUtils
       regexPattern = Regex.Escape(regexPattern);
     }
 
-    var count = Regex.Matches(source, regexPattern, regexOptions, DefaultRegexTimeout)
+    return Regex.Matches(source, regexPattern, regexOptions, DefaultRegexTimeout)
                        .Where(i => i.Success)
                        .Count();
-
-    return count;
   }
 
   /// <summary>
@@ -152,11 +150,9 @@ public static partial class RegexUtils
     ArgumentNullException.ThrowIfNull(source);
     ArgumentNullException.ThrowIfNull(regex);
 
-    var count = regex.Matches(source)
+    return regex.Matches(source)
                        .Where(i => i.Success)
                        .Count();
-
-    return count;
   }
 
   /// <summary>
@@ -313,14 +309,11 @@ public static partial class RegexUtils
 
     string matchPattern = greedyMatch ? @"(.*)" : @"(.*?)";
     string compositePattern = $"(?<start>{startRegexPattern}){matchPattern}(?<end>{endRegexPattern})";
-    string replacedMatchInSource =
-      Regex.Replace(source,
-                    compositePattern,
-                    (Match match) => match.Groups["start"].Value + replacement + match.Groups["end"].Value,
-                    regexOptions,
-                    DefaultRegexTimeout);
-
-    return replacedMatchInSource;
+    return Regex.Replace(source,
+                         compositePattern,
+                         (Match match) => match.Groups["start"].Value + replacement + match.Groups["end"].Value,
+                         regexOptions,
+                         DefaultRegexTimeout);
   }
 
   [GeneratedRegex(@"(\r\n|\r|\n){2,}", Multiline, 100)]
