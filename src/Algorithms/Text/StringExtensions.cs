@@ -250,8 +250,6 @@ public static class StringExtensions
     /// </remarks>
     public static string ToTitleCase(string? source)
     {
-        // Handle null source
-        // Throw ArgumentNullException for null inputs
         ArgumentNullException.ThrowIfNull(source);
 
         // Lowering everything first matters because TextInfo.ToTitleCase leaves all-uppercase
@@ -273,8 +271,6 @@ public static class StringExtensions
     /// </remarks>
     public static string ToCamelCase(string? source)
     {
-        // Handle null source
-        // Throw ArgumentNullException for null inputs
         ArgumentNullException.ThrowIfNull(source);
 
         // RemoveEmptyEntries means runs of separators such as "a--b" produce no empty words, so
@@ -313,8 +309,6 @@ public static class StringExtensions
     /// <exception cref="ArgumentNullException">Thrown when values dictionary is null.</exception>
     public static string ReplacePlaceholders(string template, Dictionary<string, string> values)
     {
-        // Handle null/empty template
-        // Handle null values dictionary
         if (string.IsNullOrEmpty(template))
         {
             throw new ArgumentException("Template cannot be null or empty.", nameof(template));
@@ -354,8 +348,6 @@ public static class StringExtensions
             throw new ArgumentException("Template cannot be null or empty.", nameof(template));
         }
 
-        // Use Regex to find all {{key}} patterns
-        // Extract captured groups to get the key values
         MatchCollection matches = Regex.Matches(template, @"\{\{(\w+)\}\}");
         // Keys that differ only in case are merged. The first spelling seen is the one kept, and
         // list order follows the HashSet's order.
